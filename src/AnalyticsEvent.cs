@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Analytics event wrapper.
+/// </summary>
+public abstract class AnalyticsEvent
+{
+	protected AnalyticsEvent() {}
+
+}
