@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using UnityEngine.Advertisements;
-using UnityEngine.SocialPlatforms;
 using ChartboostSDK;
 
 public enum Market
@@ -430,7 +429,14 @@ public class AdsManager : MonoBehaviour {
 			break;
 		case 2: // extra coins
 			rewardId = -1;
-			FindObjectOfType<SciFiGarageController>().AddCoins(500);
+			if (FindObjectOfType<SciFiGarageController>())
+			{
+				FindObjectOfType<SciFiGarageController>().AddCoins(500);
+			}
+			else
+			{
+				FindObjectOfType<GarageController>().AddCoins(500);
+			}
 			break;
 		}
 	}

@@ -150,6 +150,10 @@ public class GarageController : MonoBehaviour {
 
 	public void OnBtnFreeCoinsOk()
 	{
+		if (AdsManager.Instance)
+		{
+			AdsManager.Instance.ShowAdsReward(2);
+		}
 	}
 	
 	/// <summary>

@@ -106,6 +106,8 @@ public class Positioning : MonoBehaviour {
 		{
 			PlayerPrefs.SetInt ("CompletedLevels", currentLevel + 1);
 		}
+		// opens levelNumToUnlock's button in the vehicle garage (LevelLocker)
+		PlayerPrefs.SetInt ("LevelUnlocked" + levelNumToUnlock, 3);
 		// Game analytics
 		Analytics.CustomEvent("level_" + PlayerPrefs.GetInt("CurrentLevel", 0) + "_completed");
 	}

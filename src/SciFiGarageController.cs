@@ -114,10 +114,10 @@ public class SciFiGarageController : MonoBehaviour
 
         CheckForUnlock();
 
-        // moreLink is set only for the Google or Amazon market. Otherwise it stays null.
+        // moreLink is set only for the Google Play or Amazon market. Otherwise it stays null.
         if(AdsManager.Instance)
         {
-            if (AdsManager.Instance.market == Market.Google)
+            if (AdsManager.Instance.market == Market.GooglePlay)
             {
                 moreLink = googleLink;
             }
