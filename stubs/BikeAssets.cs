@@ -8,7 +8,7 @@ public enum ControlMode { simple, touch }
 
 public class BikeControl : MonoBehaviour
 {
-	const float MaxSpeed = 20f, Acceleration = 10f, BrakeForce = 25f, RollingDrag = 4f, NitroBoost = 1.5f;
+	const float MaxSpeed = 20f, Acceleration = 10f, BrakeForce = 25f, BrakeTo = 0.5f, RollingDrag = 4f, NitroBoost = 1.5f;
 	const float DegreesPerUnit = 2f;   // at full steer; a held steer value drives a circle
 
 	public bool activeControl = true;
@@ -34,7 +34,7 @@ public class BikeControl : MonoBehaviour
 		{
 			accel = ai.AIAccel; turn = ai.AISteer; brake = ai.AIBrake; boost = ai.AIShift;
 		}
-		float target = brake ? 0 : accel * MaxSpeed * (boost ? NitroBoost : 1f);
+		float target = accel * MaxSpeed * (boost ? NitroBoost : 1f) * (brake ? BrakeTo : 1f);
 		if (brake) rate = BrakeForce;
 		else if (target > speed) rate = Acceleration * (boost ? NitroBoost : 1f);
 		float step = rate * Time.deltaTime;

@@ -250,6 +250,8 @@ namespace UnityEngine
 		}
 
 		public Vector3 up { get { return rotation * Vector3.up; } }
+		public int childCount { get { return children.Count; } }
+		public Transform GetChild(int index) { return children[index]; }
 
 		public void SetParent(Transform newParent, bool worldPositionStays = true)
 		{
