@@ -34,13 +34,13 @@ public class VehiclePosition : MonoBehaviour
     /// </summary>
     public void CalcPositionScores(Transform _checkpoint)
     {
-        // Once finished is set, scores stay frozen.
-        if (finished) return;
-
         currentLap = aIVehicle2.currentLap;
         totalWaypoint = aIVehicle2.totalWaypoint;
         checkpointScore = 10000 * totalWaypoint;
         checkpoint = _checkpoint;
+        // The finishing checkpoint sets finished before it gets here, and Update stops then, so
+        // the overall score is taken here too: a finished racer keeps its distance and its lead.
+        overallScore = checkpointScore + distanceScore;
     }
 
     void Update()
