@@ -7,5 +7,6 @@ using UnityEngine;
 bool quit = false;
 Application.quitting += () => quit = true;
 Host.Start(args.Length > 0 ? args[0] : "Init");
+Engine.Step();   // the scene's first frame, before any command
 string line;
 while (!quit && (line = Console.ReadLine()) != null && Host.Execute(line)) { }
