@@ -47,31 +47,30 @@ public static class Host
 		return Engine.Objects.FirstOrDefault(o => o.activeInHierarchy && o.name == name);
 	}
 
-	/// <summary>What a wired button, toggle, slider or dropdown calls, handled within a frame as
-	/// in Unity. A button that is not interactable takes no click; a dropdown takes the picked
+	/// <summary>What a wired button, toggle, slider or dropdown calls, handled in a frame's input
+	/// as in Unity. A button that is not interactable takes no click; a dropdown takes the picked
 	/// option's index as its value; SetActive is the GameObject's own.</summary>
 	static void Click(string name, string method, string value)
 	{
-		GameObject go = Find(name);
-		if (go == null)
+		Engine.Step(() =>
 		{
-			Console.WriteLine("no active object " + name);
-			return;
-		}
-		Button button = go.GetComponent<Button>();
-		Dropdown dropdown = go.GetComponent<Dropdown>();
-		if (button && !button.interactable)
-			Console.WriteLine(name + " is not interactable");
-		else if (method == "SetActive")
-			go.SetActive(bool.Parse(value));
-		else if (dropdown && value != null)
-		{
-			dropdown.value = int.Parse(value);
-			go.SendMessage(method);
-		}
-		else
-			go.SendMessage(method, value);
-		Engine.Step();
+			GameObject go = Find(name);
+			Button button = go ? go.GetComponent<Button>() : null;
+			Dropdown dropdown = go ? go.GetComponent<Dropdown>() : null;
+			if (go == null)
+				Console.WriteLine("no active object " + name);
+			else if (button && !button.interactable)
+				Console.WriteLine(name + " is not interactable");
+			else if (method == "SetActive")
+				go.SetActive(bool.Parse(value));
+			else if (dropdown && value != null)
+			{
+				dropdown.value = int.Parse(value);
+				go.SendMessage(method);
+			}
+			else
+				go.SendMessage(method, value);
+		});
 	}
 
 	/// <summary>Each object active in the hierarchy, indented under its parent, then the skybox.</summary>

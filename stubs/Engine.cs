@@ -49,23 +49,23 @@ namespace UnityEngine
 		}
 
 		/// <summary>One frame: Awake/OnEnable, Start, FixedUpdate and the physics step (while
-		/// timeScale > 0), Update, LateUpdate, due Invokes and coroutines, then the end of frame.</summary>
-		public static void Step()
+		/// timeScale > 0), the host's input (and Start for what it activated), Update, LateUpdate, due Invokes and coroutines, then the
+		/// end of frame.</summary>
+		public static void Step(Action input = null)
 		{
 			frame++;
-			Activate();
-			foreach (MonoBehaviour b in Live())
-				if (b.awoken && !b.started)
-				{
-					b.started = true;
-					if (Call(b, Method(b.GetType(), "Start", 0), null) is IEnumerator e) StartRoutine(b, e);
-				}
+			Wake();
 			Time.deltaTime = FrameTime * Time.timeScale;
 			Time.time += Time.deltaTime;
 			if (Time.timeScale > 0)
 			{
 				Broadcast("FixedUpdate");
 				Physics.Step();
+			}
+			if (input != null)
+			{
+				input();
+				Wake();
 			}
 			Broadcast("Update");
 			Broadcast("LateUpdate");
@@ -107,6 +107,18 @@ namespace UnityEngine
 			Advertisements.Advertisement.Reset();
 			AdColony.Ads.Reset();
 			ChartboostSDK.Chartboost.Reset();
+		}
+
+		/// <summary>Awake and OnEnable, then Start, for what has become active.</summary>
+		static void Wake()
+		{
+			Activate();
+			foreach (MonoBehaviour b in Live())
+				if (b.awoken && !b.started)
+				{
+					b.started = true;
+					if (Call(b, Method(b.GetType(), "Start", 0), null) is IEnumerator e) StartRoutine(b, e);
+				}
 		}
 
 		static void Activate()
