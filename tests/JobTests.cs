@@ -150,11 +150,12 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J12_VehicleGarage_BrowsesWraps_BuysWithConfirm()
+	public void J12_VehicleGarage_BrowsesWraps_BuysWithConfirm_EarnsCoinsByVideo()
 	{
-		PlayerPrefs.SetInt("Coins", 2500);
-		Start("VehicleGarage", "run 0.1");
+		PlayerPrefs.SetInt("Coins", 1500);
+		StartGame("click Utils LoadScene VehicleGarage", "run 0.1");
 		Assert.NotNull(Find("BtnPlay"));
+		Assert.NotNull(Find("BtnRate"));
 		Do("click VehicleGarage OnBtnPrev");
 		Assert.NotNull(Find("Vehicle2"));
 		Do("click VehicleGarage OnBtnNext", "click VehicleGarage OnBtnNext");
@@ -162,10 +163,13 @@ public class JobTests : Play
 		Assert.Null(Find("BtnPlay"));
 		Do("click VehicleGarage OnBtnBuy");
 		Assert.NotNull(Find("DlgBuyVehicle"));
-		Do("click VehicleGarage OnBtnBuyOk", "click VehicleGarage OnBtnExit");
-		Assert.Equal("500", Text("LblCoins"));
+		Do("click VehicleGarage OnBtnBuyOk");
 		Assert.Equal(1, Pref("CurrentSelectedVehicle"));
 		Assert.NotNull(Find("BtnPlay"));
+		Do("click VehicleGarage OnBtnNext", "click VehicleGarage OnBtnBuy");
+		Assert.NotNull(Find("DlgRewardedVideo"));
+		Do("click VehicleGarage OnBtnFreeCoinsOk", "click VehicleGarage OnBtnExit");
+		Assert.Equal("1000", Text("LblCoins"));
 		Assert.Contains("[quit]", Printed());
 	}
 
@@ -208,15 +212,23 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J16_AiRiders_FollowTheTrackAndCountWaypoints()
+	public void J16_AiRiders_FollowTheTrack_KeepThrottle_UseNitro_CountWaypoints()
 	{
-		Start("Level1", "run 20");
-		foreach (string name in new[] { "Rider1", "Rider2", "Rider3" })
+		Start("Level1");
+		AIVehicle2[] riders = { Get<AIVehicle2>("Rider1"), Get<AIVehicle2>("Rider2"), Get<AIVehicle2>("Rider3") };
+		bool nitro = false;
+		for (int i = 0; i < 100; i++)
 		{
-			AIVehicle2 ai = Get<AIVehicle2>(name);
-			Assert.InRange(ai.totalWaypoint, 12, 16);
-			Assert.InRange(Vector3.Distance(Find(name).transform.position, new Vector3(Scenes.Radius, 0, 0)), Scenes.Radius - 9, Scenes.Radius + 9);
+			Do("run 0.5");
+			foreach (AIVehicle2 ai in riders)
+			{
+				nitro |= ai.AIShift;
+				Assert.InRange(ai.AIAccel, 0.75f, 1f);
+				Assert.InRange(Vector3.Distance(ai.transform.position, new Vector3(Scenes.Radius, 0, 0)), Scenes.Radius - 9, Scenes.Radius + 9);
+			}
 		}
+		Assert.True(nitro);
+		foreach (AIVehicle2 ai in riders) Assert.InRange(ai.totalWaypoint, 30, 50);
 	}
 
 	[Fact]
@@ -235,7 +247,8 @@ public class JobTests : Play
 		Race("1", true);
 		Assert.Equal(" You Finished 1 !!! ", Text("FinishPlace"));
 		Assert.Equal("Rewarded Coins: 1000", Text("FinishReward"));
-		Assert.Equal(1000, Pref("Coins"));
+		Assert.Equal(2000, Pref("Coins"));
+		Assert.Contains("[ad] Unity Ads video", Printed());
 		Assert.Equal(1, Pref("CompletedLevels"));
 		Assert.Equal(3, Pref("LevelUnlocked2"));
 		Assert.Equal(0, Time.timeScale);

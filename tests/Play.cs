@@ -53,11 +53,12 @@ public abstract class Play
 		return text;
 	}
 
-	/// <summary>Rides Level1 on the racing line at that throttle until the finish screen.</summary>
+	/// <summary>From the garage, rides Level1 on the racing line at that throttle until the finish
+	/// screen.</summary>
 	protected void Race(string throttle, bool boost = false)
 	{
-		Start("Level1", "click GuiConnector BikeSteer 0.5", "click GuiConnector BikeAccelForward " + throttle,
-			"click GuiConnector BikeShift " + boost);
+		StartGame("click Utils LoadScene Level1", "run 4", "click GuiConnector BikeSteer 0.5",
+			"click GuiConnector BikeAccelForward " + throttle, "click GuiConnector BikeShift " + boost);
 		for (int i = 0; i < 150 && !Find("FinishGui"); i++) Do("run 1");
 	}
 }

@@ -24,7 +24,7 @@ public class RuleTests : Play
 	}
 
 	[Fact]
-	public void Interstitials_StartDelay_DelayBetween_LocationSwitches_PauseUsesChartboost()
+	public void Interstitials_StartDelay_DelayBetween_AskedAtSceneStart_LocationSwitches_PauseUsesChartboost()
 	{
 		StartGame("run 2.9");
 		Printed();
@@ -33,7 +33,9 @@ public class RuleTests : Play
 		AdsManager.Instance.ShowAds(Location.Garage);
 		AdsManager.Instance.ShowAds(Location.Garage);
 		Assert.Equal("[ad] Unity Ads video|", Shown());
-		Do("run 30");
+		AdsManager.Instance.delayBetweenAds = 0;
+		Do("run 31", "click Utils LoadScene Garage", "run 0.1");
+		Assert.Equal("[scene] Garage|[ad] Unity Ads video|", Shown());
 		AdsManager.Instance.adsInGarage = false;
 		AdsManager.Instance.ShowAds(Location.Garage);
 		AdsManager.Instance.ShowAds(Location.Pause);
@@ -99,7 +101,7 @@ public class RuleTests : Play
 		Race("0.3");
 		Assert.Equal(" You Finished 4 !!! ", Text("FinishPlace"));
 		Assert.Null(Find("FinishReward"));
-		Assert.Equal(0, Pref("Coins"));
+		Assert.Equal(1000, Pref("Coins"));
 		Assert.Equal(0, Pref("LevelUnlocked2"));
 		Assert.Contains("[analytics] level_0_failed", Printed());
 	}
