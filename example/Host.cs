@@ -10,7 +10,7 @@ using UnityEngine.UI;
 /// </summary>
 public static class Host
 {
-	public const string Help = "commands: click OBJECT METHOD [VALUE] | run SECONDS | show | gizmos | quit";
+	const string Help = "commands: click OBJECT METHOD [VALUE] | run SECONDS | show | gizmos | quit";
 
 	/// <summary>Clears everything, then loads the scene; each later load builds its scene too.</summary>
 	public static void Start(string scene)

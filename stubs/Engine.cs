@@ -14,7 +14,7 @@ namespace UnityEngine
 {
 	public static class Engine
 	{
-		public const float FrameTime = 0.02f;
+		const float FrameTime = 0.02f;
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Object> doomed = new List<Object>();

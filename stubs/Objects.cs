@@ -27,7 +27,6 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public override bool Equals(object o) { return ReferenceEquals(this, o) || (o is Object u && this == u); }
 		public override int GetHashCode() { return base.GetHashCode(); }
-		public override string ToString() { return name; }
 
 		/// <summary>A live component on an object active in the hierarchy.</summary>
 		public static T FindObjectOfType<T>() where T : Object
@@ -234,7 +233,7 @@ namespace UnityEngine
 		public Vector3 localPosition;
 		public Quaternion localRotation = Quaternion.identity;
 
-		public Transform parent { get { return parentTransform; } set { SetParent(value); } }
+		public Transform parent { get { return parentTransform; } }
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 
 		public Vector3 position
