@@ -49,8 +49,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>One frame: Awake/OnEnable, Start, FixedUpdate and the physics step (while
-		/// timeScale > 0), the host's input (and Start for what it activated), Update, LateUpdate, due Invokes and coroutines, then the
-		/// end of frame.</summary>
+		/// timeScale > 0), the host's input (and Start for what it activated), Update, LateUpdate,
+		/// due Invokes and coroutines, then the end of frame.</summary>
 		public static void Step(Action input = null)
 		{
 			frame++;
