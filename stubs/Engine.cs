@@ -141,10 +141,16 @@ namespace UnityEngine
 		/// asked otherwise.</summary>
 		internal static IEnumerable<MonoBehaviour> Live(bool enabledOnly = true)
 		{
+			foreach (GameObject go in Active())
+				foreach (Component c in go.components.ToArray())
+					if (c is MonoBehaviour b && Object.Alive(b) && (b.enabled || !enabledOnly)) yield return b;
+		}
+
+		/// <summary>Live objects active in the hierarchy; a snapshot, so scripts may add or destroy.</summary>
+		internal static IEnumerable<GameObject> Active()
+		{
 			foreach (GameObject go in Objects)
-				if (Object.Alive(go) && go.activeInHierarchy)
-					foreach (Component c in go.components.ToArray())
-						if (c is MonoBehaviour b && Object.Alive(b) && (b.enabled || !enabledOnly)) yield return b;
+				if (Object.Alive(go) && go.activeInHierarchy) yield return go;
 		}
 
 		static void Broadcast(string message)

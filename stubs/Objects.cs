@@ -31,10 +31,11 @@ namespace UnityEngine
 		/// <summary>A live component on an object active in the hierarchy.</summary>
 		public static T FindObjectOfType<T>() where T : Object
 		{
-			foreach (GameObject go in Engine.objects)
-				if (Alive(go) && go.activeInHierarchy)
-					foreach (Component c in go.components)
-						if (c is T t && Alive(c)) return t;
+			foreach (GameObject go in Engine.Active())
+			{
+				T found = go.GetComponent<T>();
+				if (found != null) return found;
+			}
 			return null;
 		}
 
@@ -80,21 +81,21 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					object v = f.GetValue(c);
-					if (v is Object o && map.TryGetValue(o, out Object to)) f.SetValue(c, to);
-					else if (v is Array a)
-					{
-						var copy = (Array)a.Clone();
-						for (int i = 0; i < copy.Length; i++)
-							if (copy.GetValue(i) is Object e && map.TryGetValue(e, out Object te)) copy.SetValue(te, i);
-						f.SetValue(c, copy);
-					}
-					else if (v is IList list && v.GetType().IsGenericType)
-					{
-						var copy = (IList)Activator.CreateInstance(v.GetType());
-						foreach (object e in list) copy.Add(e is Object eo && map.TryGetValue(eo, out Object te) ? te : e);
-						f.SetValue(c, copy);
-					}
+					if (v is Object || v is Array || (v is IList && v.GetType().IsGenericType)) f.SetValue(c, Remapped(v, map));
 				}
+		}
+
+		/// <summary>The clone of an object of the original; arrays and lists are copied with their
+		/// elements mapped, as Unity copies serialized fields.</summary>
+		static object Remapped(object v, Dictionary<Object, Object> map)
+		{
+			if (v is Object o) return map.TryGetValue(o, out Object to) ? to : o;
+			if (!(v is IList list)) return v;
+			IList copy = v is Array a ? (IList)a.Clone() : (IList)Activator.CreateInstance(v.GetType());
+			for (int i = 0; i < list.Count; i++)
+				if (v is Array) copy[i] = Remapped(list[i], map);
+				else copy.Add(Remapped(list[i], map));
+			return copy;
 		}
 
 		/// <summary>Takes effect at the end of the frame.</summary>
@@ -155,8 +156,8 @@ namespace UnityEngine
 
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
-			foreach (GameObject go in Engine.objects)
-				if (Alive(go) && go.activeInHierarchy && go.tag == tag) return go;
+			foreach (GameObject go in Engine.Active())
+				if (go.tag == tag) return go;
 			return null;
 		}
 

@@ -30,10 +30,9 @@ namespace UnityEngine
 		static List<Collider> Colliders()
 		{
 			var all = new List<Collider>();
-			foreach (GameObject go in Engine.objects)
-				if (go.activeInHierarchy)
-					foreach (Component c in go.components)
-						if (c is Collider col && Object.Alive(col)) all.Add(col);
+			foreach (GameObject go in Engine.Active())
+				foreach (Component c in go.components)
+					if (c is Collider col && Object.Alive(col)) all.Add(col);
 			return all;
 		}
 
