@@ -630,6 +630,7 @@ public class SciFiGarageController : MonoBehaviour
             switch (currentItem)
             {
                 case "SKIN":
+                    PlayerPrefs.SetInt("SkinUnlocked_" + currentId, 1);
                     skinsLocker[currentId].SetActive(false);
                     OnBtnSkins(currentId);
                     Analytics.CustomEvent("Buyed_Skin_" + currentId);
@@ -642,6 +643,7 @@ public class SciFiGarageController : MonoBehaviour
                     break;
 
                 case "WEAPON":
+                    PlayerPrefs.SetInt("WeaponUnlocked_" + currentId, 1);
                     weaponsLocker[currentId].SetActive(false);
                     OnBtnWeapons(currentId);
                     Analytics.CustomEvent("Buyed_Weapon_" + currentId);
@@ -676,6 +678,7 @@ public class SciFiGarageController : MonoBehaviour
 
     public void UnlockExtraWeapon()
     {
+        PlayerPrefs.SetInt("WeaponUnlocked_1", 1);
         weaponsLocker[1].SetActive(false);
         OnBtnWeapons(1);
         Analytics.CustomEvent("UnlockExtraWeapon");

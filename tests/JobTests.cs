@@ -87,14 +87,18 @@ public class JobTests : Play
 	[Fact]
 	public void J07_BuyWithCoins_DeductsUnlocksFits()
 	{
-		PlayerPrefs.SetInt("Coins", 11000);
+		PlayerPrefs.SetInt("Coins", 21000);
 		Start("Garage", "run 0.1", "click Garage OnBtnWeapons 3");
 		Assert.Equal("WEAPON", Text("BuyItemName"));
 		Assert.Equal("6000", Text("BuyItemPrice"));
-		Do("click Garage OnBtnBuy");
+		Do("click Garage OnBtnBuy", "click Garage OnBtnSkins 1", "click Garage OnBtnBuy");
 		Assert.Equal(6000, Pref("Coins"));
 		Assert.NotNull(Find("WeaponModel3"));
 		Assert.Equal(1, Pref("Weapon_3"));
+		Start("Garage", "run 0.1", "click Garage OnBtnOpenSkinsPanel");
+		Assert.Null(Find("SkinLocker1"));
+		Do("click Garage OnBtnOpenWeaponsPanel");
+		Assert.Null(Find("WeaponLocker3"));
 	}
 
 	[Fact]
@@ -108,6 +112,8 @@ public class JobTests : Play
 		Assert.Equal(1, Pref("Slot_1"));
 		Assert.Equal(1, Pref("Weapon_1"));
 		Assert.Equal("1500", Text("LblCoins"));
+		Start("Garage", "run 0.1", "click Garage OnBtnOpenWeaponsPanel");
+		Assert.Null(Find("WeaponLocker1"));
 	}
 
 	[Fact]
