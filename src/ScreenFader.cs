@@ -31,14 +31,12 @@ public class ScreenFader : MonoBehaviour
     {
         if (up)
         {
-            // The factor grows with time since startup, and Lerp clamps it to 1. At fadeSpeed 1.5
-            // the change is instant once Time.time passes about 0.67 seconds.
-            image.color = Color32.Lerp(image.color, colorBlack, fadeSpeed * Time.time);   // Fade the image in.
+            image.color = Color32.Lerp(image.color, colorBlack, fadeSpeed * Time.deltaTime);   // Fade the image in.
         }
         
         else
         {
-            image.color = Color32.Lerp(image.color, colorWhite, fadeSpeed * Time.time);
+            image.color = Color32.Lerp(image.color, colorWhite, fadeSpeed * Time.deltaTime);
             // With an empty or null name the fader stays on this scene.
             if (image.color.a <= 0.01f && nextLevelName != null && !nextLevelName.Equals(string.Empty))
             {

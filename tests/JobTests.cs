@@ -12,11 +12,14 @@ public class JobTests : Play
 	[Fact]
 	public void J01_StartUp_KeepsAdsManager_FadesTheLogo_ReachesTheGarage()
 	{
-		Start("Init", "run 1");
+		Start("Init", "run 0.5");
 		Assert.Equal("Splash", Scene);
-		Assert.Equal(240 / 255f, Get<Image>("Logo").color.a, 3);
+		Assert.InRange(Get<Image>("Logo").color.a, 0.2f, 0.8f);
 		Assert.True(AdsManager.Instance.adsEnabled);
 		Do("run 5");
+		Assert.Equal("Splash", Scene);
+		Assert.InRange(Get<Image>("Logo").color.a, 0.05f, 0.8f);
+		Do("run 1.5");
 		Assert.Equal("Garage", Scene);
 		Assert.Same(AdsManager.Instance, Get<AdsManager>("AdsManager"));
 	}

@@ -37,7 +37,7 @@ public abstract class Play
 	}
 
 	/// <summary>Init, then the Splash's logo, to the garage.</summary>
-	protected void StartGame(params string[] commands) { Start("Init", "run 6"); Do(commands); }
+	protected void StartGame(params string[] commands) { Start("Init", "run 7"); Do(commands); }
 
 	protected static GameObject Find(string name) { return Host.Find(name); }
 	protected static T Get<T>(string name) { return Find(name).GetComponent<T>(); }
