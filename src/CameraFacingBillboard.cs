@@ -12,7 +12,9 @@ public class CameraFacingBillboard : MonoBehaviour
 
     void Start ()
     {
-        cam = GameObject.FindGameObjectWithTag ("MainCamera").transform;
+        GameObject camObject = GameObject.FindGameObjectWithTag ("MainCamera");
+        if (camObject)
+            cam = camObject.transform;
 
 		m_Transform = transform;
 	}

@@ -66,12 +66,14 @@ public class Positioning : MonoBehaviour {
 		Array.Sort(toSort2);
 		
 		// walk from the highest value in the array and assign it to the first in the race
+		bool[] placed = new bool[vehiclePosition.Length];
 		for (int i=toSort2.Length - 1; i >= 0; i--)
 		{
 			for (int j=0; j<vehiclePosition.Length; j += 1)
 			{
-				if (toSort2[i] == vehiclePosition[j].overallScore)
+				if (toSort2[i] == vehiclePosition[j].overallScore && !placed[j])
 				{
+					placed[j] = true;
 					positionText[toSort2.Length - i - 1].text = (toSort2.Length - i) + "   " + vehiclePosition[j].racerName;
 					vehiclePosition[j].position = (toSort2.Length - i);
 
