@@ -65,7 +65,7 @@ public class AIVehicle2 : MonoBehaviour
 	private void Start()
 	{
 		agent = GetComponent<NavMeshAgent>();
-		AIWaypointsContainer = Object.FindObjectOfType<RCC_AIWaypointsContainer>();
+		AIWaypointsContainer = FindObjectOfType<RCC_AIWaypointsContainer>();
 		SetNextDestination();
 		timeToUseNitro = Random.Range(25f, 50f);
 	}
@@ -92,7 +92,7 @@ public class AIVehicle2 : MonoBehaviour
 		Nitro();
 		AISteer = Mathf.Clamp(navigatorInput + rayInput, -1f, 1f);
 		// Brake only near full steering lock.
-		AIBrake = (Mathf.Abs(AISteer) > 0.99f) ? true : false;
+		AIBrake = Mathf.Abs(AISteer) > 0.99f;
 		// Throttle stays between 0.75 and 1; navigatorInput 1 with no ray input gives 0.9.
 		AIAccel = Mathf.Clamp(1f - (Mathf.Abs(navigatorInput / 10f) - Mathf.Abs(rayInput / 10f)), 0.75f, 1f);
 	}
@@ -101,7 +101,7 @@ public class AIVehicle2 : MonoBehaviour
 	{
 		// Sideways part of the agent's desired velocity, scaled 1.5 and clamped. It is read before
 		// SetDestination, so it follows the path from the previous step.
-		navigatorInput = Mathf.Clamp(base.transform.InverseTransformDirection(agent.desiredVelocity).x * 1.5f, -1f, 1f);
+		navigatorInput = Mathf.Clamp(transform.InverseTransformDirection(agent.desiredVelocity).x * 1.5f, -1f, 1f);
 		// NavMeshAgent rejects SetDestination when the agent is off the mesh.
 		if (agent.isOnNavMesh)
 		{
@@ -111,43 +111,43 @@ public class AIVehicle2 : MonoBehaviour
 
 	private void FixedRaycasts()
 	{
-		Vector3 vector = base.transform.TransformDirection(Vector3.forward);
-		Vector3 vector2 = new Vector3(base.transform.localPosition.x, raycastPoint.position.y, base.transform.localPosition.z);
-		RaycastHit hitInfo = default(RaycastHit);
-		float num = 0f;
-		float num2 = 0f;
-		float num3 = 0f;
+		Vector3 forward = transform.TransformDirection(Vector3.forward);
+		Vector3 rayOrigin = new Vector3(transform.localPosition.x, raycastPoint.position.y, transform.localPosition.z);
+		RaycastHit hitInfo;
+		float rayLength = 0f;
+		float rayAngle = 0f;
+		float rayWeight = 0f;
 		// This pass only draws the rays. The next pass does the casting.
 		for (int i = 0; i < 6; i++)
 		{
 			switch (i)
 			{
 			case 0:
-				num2 = 25f;
-				num = (float)wideRayLength;
+				rayAngle = 25f;
+				rayLength = wideRayLength;
 				break;
 			case 1:
-				num2 = -25f;
-				num = (float)wideRayLength;
+				rayAngle = -25f;
+				rayLength = wideRayLength;
 				break;
 			case 2:
-				num2 = 7f;
-				num = (float)tightRayLength;
+				rayAngle = 7f;
+				rayLength = tightRayLength;
 				break;
 			case 3:
-				num2 = -7f;
-				num = (float)tightRayLength;
+				rayAngle = -7f;
+				rayLength = tightRayLength;
 				break;
 			case 4:
-				num2 = 90f;
-				num = (float)sideRayLength;
+				rayAngle = 90f;
+				rayLength = sideRayLength;
 				break;
 			case 5:
-				num2 = -90f;
-				num = (float)sideRayLength;
+				rayAngle = -90f;
+				rayLength = sideRayLength;
 				break;
 			}
-			Debug.DrawRay(vector2, Quaternion.AngleAxis(num2, base.transform.up) * vector * num, Color.white);
+			Debug.DrawRay(rayOrigin, Quaternion.AngleAxis(rayAngle, transform.up) * forward * rayLength, Color.white);
 		}
 		rayInput = 0f;
 		// Right-side hits (positive angles) steer left. Tight and side rays weigh 1, wide rays
@@ -157,44 +157,44 @@ public class AIVehicle2 : MonoBehaviour
 			switch (j)
 			{
 			case 0:
-				num2 = 25f;
-				num = wideRayLength;
-				num3 = -0.5f;
+				rayAngle = 25f;
+				rayLength = wideRayLength;
+				rayWeight = -0.5f;
 				break;
 			case 1:
-				num2 = -25f;
-				num = wideRayLength;
-				num3 = 0.5f;
+				rayAngle = -25f;
+				rayLength = wideRayLength;
+				rayWeight = 0.5f;
 				break;
 			case 2:
-				num2 = 7f;
-				num = tightRayLength;
-				num3 = -1f;
+				rayAngle = 7f;
+				rayLength = tightRayLength;
+				rayWeight = -1f;
 				break;
 			case 3:
-				num2 = -7f;
-				num = tightRayLength;
-				num3 = 1f;
+				rayAngle = -7f;
+				rayLength = tightRayLength;
+				rayWeight = 1f;
 				break;
 			case 4:
-				num2 = 90f;
-				num = sideRayLength;
-				num3 = -1f;
+				rayAngle = 90f;
+				rayLength = sideRayLength;
+				rayWeight = -1f;
 				break;
 			case 5:
-				num2 = -90f;
-				num = sideRayLength;
-				num3 = 1f;
+				rayAngle = -90f;
+				rayLength = sideRayLength;
+				rayWeight = 1f;
 				break;
 			}
 			// Ignore triggers and colliders in this vehicle's own hierarchy.
-			if (!Physics.Raycast(vector2, Quaternion.AngleAxis(num2, base.transform.up) * vector, out hitInfo, num, obstacleLayers) || hitInfo.collider.isTrigger || hitInfo.transform.root == base.transform)
+			if (!Physics.Raycast(rayOrigin, Quaternion.AngleAxis(rayAngle, transform.up) * forward, out hitInfo, rayLength, obstacleLayers) || hitInfo.collider.isTrigger || hitInfo.transform.root == transform)
 			{
 				continue;
 			}
-			Debug.DrawRay(vector2, Quaternion.AngleAxis(num2, base.transform.up) * vector * num, Color.red);
+			Debug.DrawRay(rayOrigin, Quaternion.AngleAxis(rayAngle, transform.up) * forward * rayLength, Color.red);
 			// Nearer hits push harder: a tight ray of 20 hitting at 5 adds -0.75.
-			rayInput += Mathf.Lerp(num3, 0f, hitInfo.distance / num);
+			rayInput += Mathf.Lerp(rayWeight, 0f, hitInfo.distance / rayLength);
 		}
 	}
 
@@ -243,10 +243,9 @@ public class AIVehicle2 : MonoBehaviour
 		{
 			passedWaypoints.Clear();
 		}
-		Transform[] array = passedWaypoints.ToArray();
-		foreach (Transform transform in array)
+		foreach (Transform passedWaypoint in passedWaypoints)
 		{
-			if (transform == currentCP)
+			if (passedWaypoint == currentCP)
 			{
 				return;
 			}
@@ -258,7 +257,7 @@ public class AIVehicle2 : MonoBehaviour
 		{
 			currentWaypoint = 0;
 			currentLap++;
-            if (currentLap > Object.FindObjectOfType<Positioning>().raceLaps)
+            if (currentLap > FindObjectOfType<Positioning>().raceLaps)
             {
                 GetComponent<VehiclePosition>().finished = true;
                 // The finish screen runs only for vehicles with the AI flag off.
@@ -273,27 +272,27 @@ public class AIVehicle2 : MonoBehaviour
 
 	public void PlayerFinished()
 	{
-		Positioning positioning = Object.FindObjectOfType<Positioning>();
-		VehiclePosition component = GetComponent<VehiclePosition>();
+		Positioning positioning = FindObjectOfType<Positioning>();
+		VehiclePosition vehiclePosition = GetComponent<VehiclePosition>();
 		positioning.finishGui.SetActive(true);
-		positioning.finishPlace.text = " You Finished " + component.position + " !!! ";
+		positioning.finishPlace.text = " You Finished " + vehiclePosition.position + " !!! ";
 		// Only places 1–3 earn coins and unlock the next level.
-		if (component.position <= 3)
+		if (vehiclePosition.position <= 3)
 		{
 			positioning.finishReward.gameObject.SetActive(true);
-			switch (component.position)
+			switch (vehiclePosition.position)
 			{
 			case 1:
 				positioning.finishReward.text = "Rewarded Coins: 1000";
-				Object.FindObjectOfType<PlayerReward>().Reward(1000);
+				FindObjectOfType<PlayerReward>().Reward(1000);
 				break;
 			case 2:
 				positioning.finishReward.text = "Rewarded Coins: 500";
-				Object.FindObjectOfType<PlayerReward>().Reward(500);
+				FindObjectOfType<PlayerReward>().Reward(500);
 				break;
 			case 3:
 				positioning.finishReward.text = "Rewarded Coins: 250";
-				Object.FindObjectOfType<PlayerReward>().Reward(250);
+				FindObjectOfType<PlayerReward>().Reward(250);
 				break;
 			}
 			positioning.UnlockLevel();
