@@ -10,8 +10,8 @@ public class RearLookAt : MonoBehaviour
 	{
 		// Direction from target to this object. Both are local positions, so they assume a shared
 		// parent.
-		Vector3 forward = base.transform.localPosition - target.localPosition;
+		Vector3 forward = transform.localPosition - target.localPosition;
 		// The offset bends the look direction before the rotation is built.
-		Quaternion localRotation = (base.transform.localRotation = Quaternion.LookRotation(forward + position));
+		transform.localRotation = Quaternion.LookRotation(forward + position);
 	}
 }
