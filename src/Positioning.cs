@@ -31,7 +31,7 @@ public class Positioning : MonoBehaviour {
 	public int raceLaps;
 	public int levelNumToUnlock;
 
-	float[] toSort2;
+	float[] scores;
 	public VehiclePosition[] vehiclePosition;
 	public Text[] positionText;
 	public Text playerPosition;
@@ -44,7 +44,7 @@ public class Positioning : MonoBehaviour {
 	{
 		// since the size of the list of vehicles within the racer group will be known at runtime, 
 		// we have to resize the sorting array
-		System.Array.Resize(ref toSort2, vehiclePosition.Length);
+		System.Array.Resize(ref scores, vehiclePosition.Length);
 		// Game analytics
 		Analytics.CustomEvent("level_" + PlayerPrefs.GetInt("CurrentLevel", 0) + "_started");
 	}
@@ -59,28 +59,28 @@ public class Positioning : MonoBehaviour {
 		// transfer scores into array
 		for (int i=0; i<vehiclePosition.Length; i += 1)
 		{
-			toSort2[i] = vehiclePosition[i].overallScore;
+			scores[i] = vehiclePosition[i].overallScore;
 		}
 		
 		// sort the array
-		Array.Sort(toSort2);
+		Array.Sort(scores);
 		
 		// walk from the highest value in the array and assign it to the first in the race
 		bool[] placed = new bool[vehiclePosition.Length];
-		for (int i=toSort2.Length - 1; i >= 0; i--)
+		for (int i=scores.Length - 1; i >= 0; i--)
 		{
 			for (int j=0; j<vehiclePosition.Length; j += 1)
 			{
-				if (toSort2[i] == vehiclePosition[j].overallScore && !placed[j])
+				if (scores[i] == vehiclePosition[j].overallScore && !placed[j])
 				{
 					placed[j] = true;
-					positionText[toSort2.Length - i - 1].text = (toSort2.Length - i) + "   " + vehiclePosition[j].racerName;
-					vehiclePosition[j].position = (toSort2.Length - i);
+					positionText[scores.Length - i - 1].text = (scores.Length - i) + "   " + vehiclePosition[j].racerName;
+					vehiclePosition[j].position = (scores.Length - i);
 
 					// The racer whose AI is disabled is the player.
 					if (!vehiclePosition[j].aIVehicle2.enabled)
 					{
-						playerPosition.text = " Pos :  " + (toSort2.Length - i) + "  /  " + vehiclePosition.Length;
+						playerPosition.text = " Pos :  " + (scores.Length - i) + "  /  " + vehiclePosition.Length;
 						playerLap.text = " Lap :  " + vehiclePosition[j].currentLap + "  /  " + raceLaps;
 					}
 					break;
