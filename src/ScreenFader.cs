@@ -11,14 +11,14 @@ public class ScreenFader : MonoBehaviour
     public float fadeSpeed = 1.5f;              // Speed that the image fades in and out.
     public float showLogoDelay = 5f;            // Amount of time before the image starts fading out.
     Image image;                                // Reference to the image.
-    Color32 colorWhite = new Color32(255, 255, 255, 0);
-    Color32 colorBlack = new Color32(255, 255, 255, 240);
+    Color32 colorHidden = new Color32(255, 255, 255, 0);
+    Color32 colorShown = new Color32(255, 255, 255, 240);
     bool up = true;
 
     void Awake()
     {
         image = GetComponent<Image>();
-        image.color = colorWhite;
+        image.color = colorHidden;
         Invoke("ShowLogo", showLogoDelay);
     }
 
@@ -31,12 +31,12 @@ public class ScreenFader : MonoBehaviour
     {
         if (up)
         {
-            image.color = Color32.Lerp(image.color, colorBlack, fadeSpeed * Time.deltaTime);   // Fade the image in.
+            image.color = Color32.Lerp(image.color, colorShown, fadeSpeed * Time.deltaTime);   // Fade the image in.
         }
         
         else
         {
-            image.color = Color32.Lerp(image.color, colorWhite, fadeSpeed * Time.deltaTime);
+            image.color = Color32.Lerp(image.color, colorHidden, fadeSpeed * Time.deltaTime);
             // With an empty or null name the fader stays on this scene.
             if (image.color.a <= 0.01f && nextLevelName != null && !nextLevelName.Equals(string.Empty))
             {
