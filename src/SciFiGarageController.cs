@@ -260,7 +260,7 @@ public class SciFiGarageController : MonoBehaviour
 
                 // A white button marks a slot that OnBtnSlots may fit. Grey means fitted. A fitted
                 // slot's button is never re-enabled here.
-                slots[i].GetComponent<Image>().color = new Color(1f, 1f, 1f);
+                slots[i].GetComponent<Image>().color = Color.white;
             }
             else
             {
@@ -270,7 +270,7 @@ public class SciFiGarageController : MonoBehaviour
                     r.material = slotActive;
                 }
 
-                slots[i].GetComponent<Image>().color = new Color(0.5f, 0.5f, 0.5f);
+                slots[i].GetComponent<Image>().color = Color.grey;
                 slots[i].interactable = false;
             }
         }
@@ -304,12 +304,12 @@ public class SciFiGarageController : MonoBehaviour
             if (PlayerPrefs.GetInt("Weapon_" + i, 0) == 0)
             {
                 weaponsGo[i].SetActive(false);
-                weapons[i].GetComponent<Image>().color = new Color(1f, 1f, 1f);
+                weapons[i].GetComponent<Image>().color = Color.white;
             }
             else
             {
                 weaponsGo[i].SetActive(true);
-                weapons[i].GetComponent<Image>().color = new Color(0.5f, 0.5f, 0.5f);
+                weapons[i].GetComponent<Image>().color = Color.grey;
                 usedWeaponsCount++;
             }
         }
@@ -349,10 +349,10 @@ public class SciFiGarageController : MonoBehaviour
 
         foreach (Button b in skins)
         {
-            b.GetComponent<Image>().color = new Color(1f, 1f, 1f);
+            b.GetComponent<Image>().color = Color.white;
         }
 
-        skins[PlayerPrefs.GetInt("Skin", 0)].GetComponent<Image>().color = new Color(0.5f, 0.5f, 0.5f);
+        skins[PlayerPrefs.GetInt("Skin", 0)].GetComponent<Image>().color = Color.grey;
     }
 
     public void OnBtnWeapons(int id)
@@ -366,7 +366,7 @@ public class SciFiGarageController : MonoBehaviour
             if (!weaponsGo[id].activeSelf)
             {
                 weaponsGo[id].SetActive(true);
-                weapons[id].GetComponent<Image>().color = new Color(0.5f, 0.5f, 0.5f);
+                weapons[id].GetComponent<Image>().color = Color.grey;
                 PlayerPrefs.SetInt("Weapon_" + id, 1);
                 Analytics.CustomEvent("Weapon_" + id + "_checked");
                 usedWeaponsCount++;
@@ -377,7 +377,7 @@ public class SciFiGarageController : MonoBehaviour
                 if (usedWeaponsCount > 1)
                 {
                     weaponsGo[id].SetActive(false);
-                    weapons[id].GetComponent<Image>().color = new Color(1f, 1f, 1f);
+                    weapons[id].GetComponent<Image>().color = Color.white;
                     PlayerPrefs.SetInt("Weapon_" + id, 0);
                     Analytics.CustomEvent("Weapon_" + id + "_unchecked");
                     usedWeaponsCount--;
@@ -455,10 +455,10 @@ public class SciFiGarageController : MonoBehaviour
 
             foreach (Button b in skins)
             {
-                b.GetComponent<Image>().color = new Color(1f, 1f, 1f);
+                b.GetComponent<Image>().color = Color.white;
             }
 
-            skins[id].GetComponent<Image>().color = new Color(0.5f, 0.5f, 0.5f);
+            skins[id].GetComponent<Image>().color = Color.grey;
         }
         else
         {
@@ -498,7 +498,7 @@ public class SciFiGarageController : MonoBehaviour
                     r.material = slotActive;
                 }
 
-                slots[id].GetComponent<Image>().color = new Color(0.5f, 0.5f, 0.5f);
+                slots[id].GetComponent<Image>().color = Color.grey;
                 slots[id].interactable = false;
 
                 usedSlotsCount++;

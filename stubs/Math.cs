@@ -132,6 +132,7 @@ namespace UnityEngine
 		public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
 
 		public static Color white { get { return new Color(1, 1, 1); } }
+		public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f); } }
 		public static Color green { get { return new Color(0, 1, 0); } }
 		public static Color red { get { return new Color(1, 0, 0); } }
 

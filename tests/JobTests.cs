@@ -83,7 +83,7 @@ public class JobTests : Play
 		Assert.Equal(2, Pref("Skin"));
 		Assert.Equal("Skin2", Get<MeshRenderer>("Body").material.name);
 		Do("click Garage OnBtnOpenSkinsPanel");
-		Assert.Equal(new Color(0.5f, 0.5f, 0.5f), Get<Image>("Skin2").color);
+		Assert.Equal(Color.grey, Get<Image>("Skin2").color);
 		Assert.Equal(Color.white, Get<Image>("Skin0").color);
 	}
 
